@@ -75,6 +75,7 @@ namespace NETvalidator
             // 
             // lbXML
             // 
+            this.lbXML.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
             this.lbXML.FormattingEnabled = true;
             this.lbXML.Location = new System.Drawing.Point(381, 54);
             this.lbXML.Name = "lbXML";
@@ -330,6 +331,9 @@ namespace NETvalidator
                     rtxtLog.Text += "Checking propriety of XML files " + lbXML.SelectedItem.ToString() + "\n";
                     foreach (var error in validator.BugList)
                         rtxtLog.Text += error + "\n";
+
+                    if (validator.BugList.Count != 0)
+                        lbXML.Items[lbXML.SelectedIndex] = "$bad" + lbXML.SelectedItem.ToString();
                 }
                 else
                 {
@@ -347,7 +351,7 @@ namespace NETvalidator
             Font myFont = e.Font;
             if (lbXML.Items[e.Index].ToString().StartsWith("$bad"))
             {
-                lbXML.Items[e.Index] = lbXML.Items[e.Index].ToString().Substring(3);
+                lbXML.Items[e.Index] = lbXML.Items[e.Index].ToString().Substring(4);
                 myBrush = Brushes.Red;
                 if ((e.State & DrawItemState.Selected) > 0)
                 {
