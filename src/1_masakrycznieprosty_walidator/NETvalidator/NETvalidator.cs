@@ -304,7 +304,13 @@ namespace NETvalidator
             }
             foreach (var dir in d.GetDirectories())
             {
-                this.checkFiles(dir);
+                try
+                {
+                    this.checkFiles(dir);
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
             }
         }
 
@@ -320,20 +326,22 @@ namespace NETvalidator
                 if (lbXML.Items.Count != 0 && lbXML.SelectedIndex != -1)
                 {
                     XMLValidator validator = new XMLValidator();
+                    string file = lbXML.SelectedItem.ToString();
+                    if (file.StartsWith("$bad"))
+                        file = file.Substring(4);
 
                     if (chckPrzyWalidacji.Checked)
                     {
                         rtxtLog.Text = "";
                     }
 
-                    validator.validate(xsdCollection, lbXML.SelectedItem.ToString());
+                    validator.validate(xsdCollection, file);
 
-                    rtxtLog.Text += "Checking propriety of XML files " + lbXML.SelectedItem.ToString() + "\n";
+                    rtxtLog.Text += "Checking propriety of XML files " + file + "\n";
                     foreach (var error in validator.BugList)
                         rtxtLog.Text += error + "\n";
 
-                    if (validator.BugList.Count != 0)
-                        lbXML.Items[lbXML.SelectedIndex] = "$bad" + lbXML.SelectedItem.ToString();
+                    lbXML.Items[lbXML.SelectedIndex] = (validator.BugList.Count != 0 ? "$bad" : "") + file;
                 }
                 else
                 {
@@ -347,11 +355,14 @@ namespace NETvalidator
         private void lbXML_DrawItem(object sender, DrawItemEventArgs e)
         {
             e.DrawBackground();
+            if (e.Index < 0)
+                return;
             Brush myBrush = SystemBrushes.ControlText;
             Font myFont = e.Font;
-            if (lbXML.Items[e.Index].ToString().StartsWith("$bad"))
+            string text = lbXML.Items[e.Index].ToString();
+            if (text.StartsWith("$bad"))
             {
-                lbXML.Items[e.Index] = lbXML.Items[e.Index].ToString().Substring(4);
+                text = text.Substring(4);
                 myBrush = Brushes.Red;
                 if ((e.State & DrawItemState.Selected) > 0)
                 {
@@ -363,7 +374,7 @@ namespace NETvalidator
                 myBrush = SystemBrushes.HighlightText;
             }
 
-            e.Graphics.DrawString(lbXML.Items[e.Index].ToString(), myFont, myBrush, e.Bounds);
+            e.Graphics.DrawString(text, myFont, myBrush, e.Bounds);
         }
 
         private void lbXML_SelectedIndexChanged(object sender, EventArgs e)
