@@ -65,6 +65,17 @@ namespace NETvalidator
         }
 
         [Test]
+        public void InsertLogsFilesThatAreNoSchemas()
+        {
+            File.WriteAllText(Path.Combine(root, "sub", "broken.xsd"), "<xs:schema xmlns:xs='http://www.w3.org/2001/XMLSchema'>");
+            File.WriteAllText(Path.Combine(root, "sub", "other.xsd"), "<note/>");
+            XSDCollection collection = LoadRoot();
+
+            CollectionAssert.AreEquivalent(new[] { "schemas\\note.xsd", "sub\\book.xsd" }, collection.FileList);
+            Assert.That(collection.BugList, Has.Some.StartsWith("broken.xsd: ").And.Some.StartsWith("other.xsd: "));
+        }
+
+        [Test]
         public void InsertRejectsNoProperRoot()
         {
             Assert.Throws<XSDException>(() => new XSDCollection().insert(Path.Combine(root, "missing")));
@@ -85,9 +96,12 @@ namespace NETvalidator
         }
 
         [Test]
-        public void ValidateLogsFileThatIsNotWellFormed()
+        public void ValidateLogsFileThatCannotBeLoaded()
         {
             StringAssert.Contains("note", Validate("<note><count>3</count>").BugList[0]);
+            XMLValidator validator = new XMLValidator();
+            validator.validate(LoadRoot(), Path.Combine(root, "missing.xml"));
+            StringAssert.Contains("missing.xml", validator.BugList[0]);
         }
     }
 }

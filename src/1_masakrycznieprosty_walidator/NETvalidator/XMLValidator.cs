@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Xml;
 using System.Xml.Schema;
 
@@ -22,6 +23,11 @@ namespace NETvalidator
                 document.Load(xmlFilePath);
             }
             catch (XmlException e)
+            {
+                bugList.Add(e.Message);
+                return;
+            }
+            catch (IOException e)
             {
                 bugList.Add(e.Message);
                 return;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Xml.Schema;
 using System.IO;
@@ -52,13 +53,28 @@ namespace NETvalidator
             foreach (var file in d.GetFiles("*.xsd"))
             {
                 badFile = file.Name;
-                XmlSchema xs = XmlSchema.Read(file.OpenRead(), new ValidationEventHandler(schemaReadErrors));                
-                collection.Add(xs);
-                fileList.Add(file.Directory.Name + "\\" + file.Name);
+                try
+                {
+                    XmlSchema xs = XmlSchema.Read(file.OpenRead(), new ValidationEventHandler(schemaReadErrors));                
+                    if (xs == null)
+                        continue;
+                    collection.Add(xs);
+                    fileList.Add(file.Directory.Name + "\\" + file.Name);
+                }
+                catch (XmlException e)
+                {
+                    bugList.Add(badFile + ": " + e.Message);
+                }
             }
             foreach (var dir in d.GetDirectories())
             {
-                this.addSchemas(dir);
+                try
+                {
+                    this.addSchemas(dir);
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
             }
         }
 
