@@ -70,6 +70,15 @@ namespace NETvalidator
         }
 
         [Test]
+        public void DropAddsOnlyXmlFiles()
+        {
+            Call("NETvalidator_DragDrop", new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { "/tmp/note.xsd" }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+            Call("NETvalidator_DragDrop", new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { "/tmp/note.xml" }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+
+            CollectionAssert.AreEqual(new[] { "/tmp/note.xml" }, lbXML.Items);
+        }
+
+        [Test]
         public void ValidateDrawsFailedFileRedUntilItPasses()
         {
             lbXML.Items.Add(Path.Combine(folder, "file.xml"));
