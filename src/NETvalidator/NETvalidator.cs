@@ -384,12 +384,10 @@ namespace NETvalidator
 
         private void NETvalidator_DragDrop(object sender, DragEventArgs e)
         {
-            Object a = (Object)e.Data.GetData(DataFormats.FileDrop);
-            Array result = (Array)a;
+            Array result = (Array)e.Data.GetData(DataFormats.FileDrop);
             string f = result.GetValue(0).ToString();
-            string test = f;
-            string[] parts = test.Split('.');
-            if (parts[parts.Length-1].ToString() == "xml")
+            string[] parts = f.Split('.');
+            if (parts[parts.Length-1] == "xml")
             {
                 lbXML.Items.Add(f);
             }
